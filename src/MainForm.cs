@@ -82,14 +82,14 @@ namespace pdb2mobiGUI
             var bgWorker = (BackgroundWorker)sender;
             var tempFolder = Prepare();
             var input = Properties.Settings.Default.InputSelectedPath;
-            // The trailing backslash makes Replace swap whole folder prefixes. For example,
-            // "C:\in\" to "D:\out\" maps "C:\in\a\b.pdb" to "D:\out\a\b.pdb".
-            if (input[input.Length - 1] != '\\') {
-              input += "\\";
+            // The trailing directory separator makes Replace swap whole folder prefixes. For
+            // example, on Windows "C:\in\" to "D:\out\" maps "C:\in\a\b.pdb" to "D:\out\a\b.pdb".
+            if (input[input.Length - 1] != Path.DirectorySeparatorChar) {
+              input += Path.DirectorySeparatorChar;
             }
             var output = Properties.Settings.Default.OutputSelectedPath;
-            if (output[output.Length - 1] != '\\') {
-              output += "\\";
+            if (output[output.Length - 1] != Path.DirectorySeparatorChar) {
+              output += Path.DirectorySeparatorChar;
             }
             // Materialised so the file count is known for percentages.
             var inFiles = Directory.EnumerateFiles(input, "*.pdb", SearchOption.AllDirectories).ToArray();
