@@ -43,39 +43,30 @@ namespace pdb2mobiGUI.Tests
             WritePdb(path, "TEXt", creator, 2, info, bytes);
         }
 
-        static PDBFile ReadFile(byte[] content, bool readData = false)
+        static PDBFile ReadFile(Action<string> write, bool readData = false)
         {
             var path = Path.GetTempFileName();
-            File.WriteAllBytes(path, content);
+            write(path);
             var pdbFile = new PDBFile();
             pdbFile.Read(path, readData);
             File.Delete(path);
             return pdbFile;
         }
 
-        static byte[] Pdb(string type, int numRecords, params byte[][] records)
-        {
-            var path = Path.GetTempFileName();
-            WritePdb(path, type, "REAd", numRecords, records);
-            var content = File.ReadAllBytes(path);
-            File.Delete(path);
-            return content;
-        }
-
         [Fact]
         public void Read_RejectsFilesThatAreNotTextDatabases()
         {
-            Assert.Equal("invalid header!", ReadFile(new byte[77]).Error.Message);
-            Assert.Equal("No records in file!", ReadFile(Pdb("TEXt", 0)).Error.Message);
-            Assert.Equal("Invalid record in file!", ReadFile(Pdb("TEXt", 2, new byte[3])).Error.Message);
-            Assert.Equal("DB Type is not 'TEXt' but [data]", ReadFile(Pdb("data", 1, new byte[3])).Error.Message);
+            Assert.Equal("invalid header!", ReadFile(path => File.WriteAllBytes(path, new byte[77])).Error.Message);
+            Assert.Equal("No records in file!", ReadFile(path => WritePdb(path, "TEXt", "REAd", 0)).Error.Message);
+            Assert.Equal("Invalid record in file!", ReadFile(path => WritePdb(path, "TEXt", "REAd", 2, new byte[3])).Error.Message);
+            Assert.Equal("DB Type is not 'TEXt' but [data]", ReadFile(path => WritePdb(path, "data", "REAd", 1, new byte[3])).Error.Message);
         }
 
         [Fact]
         public void Read_MeasuresEachRecordUpToTheNextAndReadsItsData()
         {
             var records = new[] { new byte[] { 1, 2, 3 }, new byte[] { 4, 5 }, new byte[] { 6, 7, 8, 9 } };
-            var pdbFile = ReadFile(Pdb("TEXt", 3, records), true);
+            var pdbFile = ReadFile(path => WritePdb(path, "TEXt", "REAd", 3, records), true);
 
             Assert.Null(pdbFile.Error);
             Assert.Equal(new int?[] { 3, 2, null }, pdbFile.Records.Select(r => r.dataLength));
