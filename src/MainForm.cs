@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Windows.Forms;
 
@@ -127,22 +128,22 @@ namespace pdb2mobiGUI
                       sw.WriteLine("<!DOCTYPE html PUBLIC \"-//W3C//DTD HTML 4.01 Transitional//EN\">");
                       sw.WriteLine("<html>");
                       sw.WriteLine("<head>");
-                      sw.WriteLine("<title>{0}</title>", metadata);
+                      sw.WriteLine("<title>{0}</title>", WebUtility.HtmlEncode(metadata));
                       sw.WriteLine("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=UTF-8\" />");
                       sw.WriteLine("</head>");
                       sw.WriteLine("<body>");
                       var lines = File.ReadAllLines(fout_txt, Encoding.UTF8);
                       foreach (var line in lines) {
-                        sw.WriteLine("<p>{0}</p>", line);
+                        sw.WriteLine("<p>{0}</p>", WebUtility.HtmlEncode(line));
                       }
                       sw.WriteLine("</body>");
                     }
                     // The argument order must match placeholders {0} to {5} in the mobigen
-                    // template resource.
+                    // template resource. The template is XML, so the values are escaped.
                     File.WriteAllText(
                       fout_opf,
-                      string.Format(Encoding.UTF8.GetString(Properties.Resources.mobigen), author, "cs", Guid.NewGuid(), title,
-                        fout_html, fout_gif),
+                      string.Format(Encoding.UTF8.GetString(Properties.Resources.mobigen), WebUtility.HtmlEncode(author), "cs", Guid.NewGuid(),
+                        WebUtility.HtmlEncode(title), WebUtility.HtmlEncode(fout_html), WebUtility.HtmlEncode(fout_gif)),
                       Encoding.UTF8);
                     // The cover is written before mobigen runs, since the OPF names it.
                     File.WriteAllBytes(fout_gif, Properties.Resources.cover_gif);
@@ -201,6 +202,9 @@ namespace pdb2mobiGUI
               // Waiting after Kill makes ExitCode readable.
               proc.WaitForExit();
             }
+            // Only a wait without a timeout also waits for the asynchronous reads to finish, so the
+            // last lines reach this file's log and not the next one's.
+            proc.WaitForExit();
             if (proc.ExitCode != 0) {
               pdbFile.Error = new InvalidOperationException(string.Format("{0} exited with unknown error code {1}", Path.GetFileName(exeName), proc.ExitCode));
             }
@@ -262,11 +266,13 @@ namespace pdb2mobiGUI
         }
 
         /// <summary>
-        /// Called on thread-pool threads for both stdout and stderr. At end of stream e.Data is
-        /// null, which appends only a newline.
+        /// Called on thread-pool threads for both stdout and stderr, at the same time, so appends
+        /// are locked. At end of stream e.Data is null, which appends only a newline.
         /// </summary>
         public void proc_DataReceived(object sender, DataReceivedEventArgs e) {
-          currentConsoleOutput.AppendLine(e.Data);
+          lock (currentConsoleOutput) {
+            currentConsoleOutput.AppendLine(e.Data);
+          }
         }
     }
 }

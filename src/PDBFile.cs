@@ -69,8 +69,8 @@ namespace pdb2mobiGUI
                             Records.Add(record);
                         }
                         
-                        if (readData) {
-                            ReadDataInternal(br);
+                        if (readData && !ReadDataInternal(br)) {
+                            throw new InvalidOperationException("Record offsets are not ascending!");
                         }
                     }
                 }

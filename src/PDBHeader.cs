@@ -57,19 +57,19 @@ namespace pdb2mobiGUI {
 
     public DateTime CreationDate {
       set {
-        var x = DateTime.Now - value;
+        var x = value - DateTime.Parse("01-01-1904");
         creationDate = (UInt32)x.TotalSeconds;
       }
     }
     public DateTime ModificationDate {
       set {
-        var x = DateTime.Now - value;
+        var x = value - DateTime.Parse("01-01-1904");
         modificationDate = (UInt32)x.TotalSeconds;
       }
     }
     public DateTime LastBackupDate {
       set {
-        var x = DateTime.Now - value;
+        var x = value - DateTime.Parse("01-01-1904");
         lastBackupDate = (UInt32)x.TotalSeconds;
       }
     }
@@ -98,7 +98,7 @@ namespace pdb2mobiGUI {
         var count = databaseName.Length;
         for (int i = 0; i < count; i++) {
           if (databaseName[i] == 0) {
-            count = i + 1;
+            count = i;
             break;
           }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -102,14 +103,14 @@ namespace pdb2mobiGUI.Tests
             var input = Path.Combine(root, "in");
             var output = Path.Combine(root, "out");
             Directory.CreateDirectory(Path.Combine(input, "sub"));
-            PDBFileTests.WriteTextBook(Path.Combine(input, "Author_Name-Book_Title.pdb"), "Příliš žluťoučký kůň\núpěl ďábelské ódy.\n");
-            PDBFileTests.WriteTextBook(Path.Combine(input, "sub", "Second.pdb"), "Druhá kniha\n");
+            PDBFileTests.WriteTextBook(Path.Combine(input, "Author_Name-Book_Title.pdb"), "Příliš žluťoučký kůň\núpěl <sic> ďábelské & ódy.\n");
+            PDBFileTests.WriteTextBook(Path.Combine(input, "sub", "Tom_&_Jerry.pdb"), "Druhá kniha\n");
             PDBFileTests.WritePdb(Path.Combine(input, "bad.pdb"), "data", "UNKN", 1, new byte[4]);
             form.Show();
 
             RunConversion(input, output);
 
-            foreach (var book in new[] { Path.Combine(output, "Author_Name-Book_Title.pdb"), Path.Combine(output, "sub", "Second.pdb") }) {
+            foreach (var book in new[] { Path.Combine(output, "Author_Name-Book_Title.pdb"), Path.Combine(output, "sub", "Tom_&_Jerry.pdb") }) {
                 Assert.True(File.Exists(book + ".mobi"), book);
                 Assert.True(File.Exists(book + ".log"), book);
             }
@@ -117,8 +118,14 @@ namespace pdb2mobiGUI.Tests
             Assert.Empty(Directory.GetFiles(input, "*.txt", SearchOption.AllDirectories));
             var log = Member<RichTextBox>("txtLog").Text;
             Assert.Contains("Author_Name-Book_Title.pdb ... converted OK", log);
-            Assert.Contains("Second.pdb ... converted OK", log);
+            Assert.Contains("Tom_&_Jerry.pdb ... converted OK", log);
             Assert.Contains("bad.pdb !! failed, error: DB Type is not 'TEXt' but [data]", log);
+            // The book, read back as text, keeps what looks like markup.
+            var text = Path.Combine(root, "book.txt");
+            using (var reader = Process.Start(new ProcessStartInfo("ebook-convert", string.Format("\"{0}.mobi\" \"{1}\"", Path.Combine(output, "Author_Name-Book_Title.pdb"), text)) { UseShellExecute = false })) {
+                reader.WaitForExit();
+            }
+            Assert.Contains("úpěl <sic> ďábelské & ódy.", File.ReadAllText(text));
         }
 
         [Fact]

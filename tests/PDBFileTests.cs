@@ -69,6 +69,7 @@ namespace pdb2mobiGUI.Tests
             var pdbFile = ReadFile(path => WritePdb(path, "TEXt", "REAd", 3, records), true);
 
             Assert.Null(pdbFile.Error);
+            Assert.Equal(Path.GetFileNameWithoutExtension(pdbFile.originalFileName), pdbFile.Header.DataBaseName);
             Assert.Equal(new int?[] { 3, 2, null }, pdbFile.Records.Select(r => r.dataLength));
             Assert.Equal(records, pdbFile.Records.Select(r => r.Data));
         }
