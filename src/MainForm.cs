@@ -81,7 +81,7 @@ namespace pdb2mobiGUI
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e) {
           try {
             var bgWorker = (BackgroundWorker)sender;
-            var tempFolder = Prepare();
+            var toolsFolder = Prepare();
             var input = Properties.Settings.Default.InputSelectedPath;
             // The trailing directory separator makes Replace swap whole folder prefixes. For
             // example, on Windows "C:\in\" to "D:\out\" maps "C:\in\a\b.pdb" to "D:\out\a\b.pdb".
@@ -122,7 +122,7 @@ namespace pdb2mobiGUI
 
                 try {
                   currentConsoleOutput = pdbFile.Log;
-                  var exit = StartProcess(bgWorker, fin, pdbFile, Path.Combine(tempFolder, "pdb2txt.exe"), string.Format("-utf8 \"{0}\"", fin));
+                  var exit = StartProcess(bgWorker, fin, pdbFile, Path.Combine(toolsFolder, "pdb2txt.exe"), string.Format("-utf8 \"{0}\"", fin));
                   if (exit == 0) {
                     using (var sw = File.CreateText(fout_html)) {
                       sw.WriteLine("<!DOCTYPE html PUBLIC \"-//W3C//DTD HTML 4.01 Transitional//EN\">");
@@ -147,7 +147,7 @@ namespace pdb2mobiGUI
                       Encoding.UTF8);
                     // The cover is written before mobigen runs, since the OPF names it.
                     File.WriteAllBytes(fout_gif, Properties.Resources.cover_gif);
-                    exit = StartProcess(bgWorker, fin, pdbFile, Path.Combine(tempFolder, "mobigen.exe"), string.Format("-unicode \"{0}\"", fout_opf));
+                    exit = StartProcess(bgWorker, fin, pdbFile, Path.Combine(toolsFolder, "mobigen.exe"), string.Format("-unicode \"{0}\"", fout_opf));
                   }
                 }
                 finally {
@@ -218,31 +218,31 @@ namespace pdb2mobiGUI
         /// over them.
         /// </summary>
         private string Prepare() {
-          var x = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
-          var temp = Path.Combine(x, "pdb2mobi", "support_apps");
-          if (!Directory.Exists(temp)) {
-            Directory.CreateDirectory(temp);
+          var localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
+          var toolsFolder = Path.Combine(localAppData, "pdb2mobi", "support_apps");
+          if (!Directory.Exists(toolsFolder)) {
+            Directory.CreateDirectory(toolsFolder);
           }
           var resources = Directory.EnumerateFiles("support_apps", "*.*");
           foreach (var resource in resources) {
-            var file = Path.Combine(temp, Path.GetFileName(resource));
+            var file = Path.Combine(toolsFolder, Path.GetFileName(resource));
             if (!File.Exists(file)) {
               File.Copy(resource, file, false);
             }
           }
-          return temp;
+          return toolsFolder;
         }
 
         private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e) {
           // Runs on the UI thread, so controls can be updated here.
-          var f = (PDBFile)e.UserState;
+          var pdbFile = (PDBFile)e.UserState;
           progressBar1.Value = e.ProgressPercentage;
           // Set before appending so the new text takes this background.
-          txtLog.SelectionBackColor = f.Error != null ? Color.Red : Color.White;
+          txtLog.SelectionBackColor = pdbFile.Error != null ? Color.Red : Color.White;
           var start = txtLog.TextLength;
-          txtLog.AppendText(string.Format("{0} ", f.originalFileName));
-          if (f.Error != null) {
-            txtLog.AppendText(string.Format("!! failed, error: {0}\r\n\r\n", f.Error.Message));
+          txtLog.AppendText(string.Format("{0} ", pdbFile.originalFileName));
+          if (pdbFile.Error != null) {
+            txtLog.AppendText(string.Format("!! failed, error: {0}\r\n\r\n", pdbFile.Error.Message));
             var end = txtLog.TextLength;
             txtLog.Select(start, end - start);
             txtLog.SelectionColor = Color.Yellow;

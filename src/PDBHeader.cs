@@ -57,20 +57,20 @@ namespace pdb2mobiGUI {
 
     public DateTime CreationDate {
       set {
-        var x = value - DateTime.Parse("01-01-1904");
-        creationDate = (UInt32)x.TotalSeconds;
+        var sinceEpoch = value - DateTime.Parse("01-01-1904");
+        creationDate = (UInt32)sinceEpoch.TotalSeconds;
       }
     }
     public DateTime ModificationDate {
       set {
-        var x = value - DateTime.Parse("01-01-1904");
-        modificationDate = (UInt32)x.TotalSeconds;
+        var sinceEpoch = value - DateTime.Parse("01-01-1904");
+        modificationDate = (UInt32)sinceEpoch.TotalSeconds;
       }
     }
     public DateTime LastBackupDate {
       set {
-        var x = value - DateTime.Parse("01-01-1904");
-        lastBackupDate = (UInt32)x.TotalSeconds;
+        var sinceEpoch = value - DateTime.Parse("01-01-1904");
+        lastBackupDate = (UInt32)sinceEpoch.TotalSeconds;
       }
     }
 
@@ -147,10 +147,10 @@ namespace pdb2mobiGUI {
       fileAttributes = 0x0008;
       version = 0x0000;
       // All three timestamps get the same value, in seconds since the start of 1904.
-      var x = DateTime.Now - DateTime.Parse("01-01-1904");
-      creationDate = (UInt32)x.TotalSeconds;
-      modificationDate = (UInt32)x.TotalSeconds;
-      lastBackupDate = (UInt32)x.TotalSeconds;
+      var sinceEpoch = DateTime.Now - DateTime.Parse("01-01-1904");
+      creationDate = (UInt32)sinceEpoch.TotalSeconds;
+      modificationDate = (UInt32)sinceEpoch.TotalSeconds;
+      lastBackupDate = (UInt32)sinceEpoch.TotalSeconds;
       modification = 0x00000000;
       appInfoID = 0x00000000;
       sortInfoID = 0x00000000;
