@@ -157,7 +157,7 @@ namespace pdb2mobiGUI
                   File.Delete(fout_opf);
                   File.Delete(fout_html);
                   File.Delete(fout_gif);
-                  File.WriteAllText(fout_log, pdbFile.Log.ToString(), System.Text.Encoding.UTF8);
+                  File.WriteAllText(fout_log, pdbFile.Log.ToString(), Encoding.UTF8);
                 }
               }
               // Post-increment reports the percentage done before this file. With 4 files that
@@ -250,7 +250,7 @@ namespace pdb2mobiGUI
             // Collapses the selection so later text does not inherit the highlight.
             txtLog.SelectionLength = 0;
           } else {
-            txtLog.AppendText(string.Format("... converted OK\r\n\r\n"));
+            txtLog.AppendText("... converted OK\r\n\r\n");
           }
         }
 

@@ -91,12 +91,12 @@ namespace pdb2mobiGUI
                 // Records must come in ascending offset order; if the stream is already past this
                 // record's start, reading stops and false is returned with the data only partly
                 // loaded.
-                if (br.BaseStream.Position > (long)record.offset) {
+                if (br.BaseStream.Position > record.offset) {
                     return false; // fail
                 }
                 
-                if (br.BaseStream.Position < (long)record.offset) {
-                    br.BaseStream.Seek((long)record.offset, SeekOrigin.Begin);
+                if (br.BaseStream.Position < record.offset) {
+                    br.BaseStream.Seek(record.offset, SeekOrigin.Begin);
                 }
                 
                 if (record.dataLength != null)
