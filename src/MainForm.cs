@@ -199,11 +199,9 @@ namespace pdb2mobiGUI
             }
             if (!proc.HasExited) {
               proc.Kill();
-              // Waiting after Kill makes ExitCode readable.
-              proc.WaitForExit();
             }
-            // Only a wait without a timeout also waits for the asynchronous reads to finish, so the
-            // last lines reach this file's log and not the next one's.
+            // Waiting after Kill makes ExitCode readable. Only a wait without a timeout also waits
+            // for the asynchronous reads to finish, so the last lines reach this file's log.
             proc.WaitForExit();
             if (proc.ExitCode != 0) {
               pdbFile.Error = new InvalidOperationException(string.Format("{0} exited with unknown error code {1}", Path.GetFileName(exeName), proc.ExitCode));
