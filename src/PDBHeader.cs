@@ -44,6 +44,11 @@ namespace pdb2mobiGUI {
     /// </summary>
     public static int CodePage = 1250;
 
+    /// <summary>
+    /// The three dates count seconds from the start of 1904.
+    /// </summary>
+    static readonly DateTime Epoch = DateTime.Parse("01-01-1904");
+
     public PDBHeader() {
       Reset();
     }
@@ -57,19 +62,19 @@ namespace pdb2mobiGUI {
 
     public DateTime CreationDate {
       set {
-        var sinceEpoch = value - DateTime.Parse("01-01-1904");
+        var sinceEpoch = value - Epoch;
         creationDate = (UInt32)sinceEpoch.TotalSeconds;
       }
     }
     public DateTime ModificationDate {
       set {
-        var sinceEpoch = value - DateTime.Parse("01-01-1904");
+        var sinceEpoch = value - Epoch;
         modificationDate = (UInt32)sinceEpoch.TotalSeconds;
       }
     }
     public DateTime LastBackupDate {
       set {
-        var sinceEpoch = value - DateTime.Parse("01-01-1904");
+        var sinceEpoch = value - Epoch;
         lastBackupDate = (UInt32)sinceEpoch.TotalSeconds;
       }
     }
@@ -147,7 +152,7 @@ namespace pdb2mobiGUI {
       fileAttributes = 0x0008;
       version = 0x0000;
       // All three timestamps get the same value, in seconds since the start of 1904.
-      var sinceEpoch = DateTime.Now - DateTime.Parse("01-01-1904");
+      var sinceEpoch = DateTime.Now - Epoch;
       creationDate = (UInt32)sinceEpoch.TotalSeconds;
       modificationDate = (UInt32)sinceEpoch.TotalSeconds;
       lastBackupDate = (UInt32)sinceEpoch.TotalSeconds;
